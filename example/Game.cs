@@ -61,7 +61,7 @@ public static class Game
 				Engine.Find(words[1])?.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(Number(words[2]), 0, 0) });
 				break;
 			case "show":
-				Console.WriteLine(words.Length > 1 ? Show(words[1]) : Show());
+				Console.WriteLine(words.Length > 1 ? Show(string.Join(" ", words.Skip(1))) : Show());
 				break;
 			case "prefs":
 				foreach (var entry in PlayerPrefs.entries)

@@ -123,7 +123,6 @@ public static class Level
 		hand.finalObjRigidbody2 = Add<Rigidbody>(Make("FinalObj2", finalObj, 0.3f, 0, "FinalObj"));
 		foreach (var body in new[] { hand.finalObjRigidbody, hand.finalObjRigidbody2 })
 		{
-			body.isKinematic = true;
 			Add<Collider>(body.gameObject);
 			Add<HingeJoint>(body.gameObject).axis = Vector3.up;
 		}

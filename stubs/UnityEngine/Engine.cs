@@ -129,7 +129,7 @@ namespace UnityEngine
 			object result;
 			try
 			{
-				result = method.Invoke(script, parameters.Length == 0 ? null : new[] { value == null ? null : Convert.ChangeType(value, parameters[0].ParameterType) });
+				result = method.Invoke(script, parameters.Length == 0 ? null : new[] { value == null || parameters[0].ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, parameters[0].ParameterType) });
 			}
 			catch (TargetInvocationException e)
 			{
