@@ -45,20 +45,19 @@ public static class Game
 				Input.keys.Clear();
 				break;
 			case "send":
-				Engine.Find(words[1])?.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
+				if (Engine.IsActive(Engine.Find(words[1])))
+					Engine.Find(words[1]).SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
 				break;
 			case "hit":
-				var a = Engine.Find(words[1]);
-				var b = Engine.Find(words[2]);
-				var colliders = new[] { a, b }.Select(o => o ? (Collider)o.GetComponent(typeof(Collider)) : null).ToArray();
-				if (colliders.All(c => c && c.enabled && Engine.IsActive(c.gameObject)))
+				var colliders = new[] { Touching(words[1]), Touching(words[2]) };
+				if (colliders.All(c => c))
 				{
-					a.SendMessage("OnTriggerEnter", colliders[1]);
-					b.SendMessage("OnTriggerEnter", colliders[0]);
+					colliders[0].gameObject.SendMessage("OnTriggerEnter", colliders[1]);
+					colliders[1].gameObject.SendMessage("OnTriggerEnter", colliders[0]);
 				}
 				break;
 			case "bump":
-				Engine.Find(words[1])?.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(Number(words[2]), 0, 0) });
+				Touching(words[1])?.gameObject.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(Number(words[2]), 0, 0) });
 				break;
 			case "show":
 				Console.WriteLine(words.Length > 1 ? Show(string.Join(" ", words.Skip(1))) : Show());
@@ -75,6 +74,14 @@ public static class Game
 				break;
 		}
 		return true;
+	}
+
+	/// <summary>The enabled collider of the active object of that name: only such an object touches.</summary>
+	static Collider Touching(string name)
+	{
+		var touching = Engine.Find(name);
+		var collider = Engine.IsActive(touching) ? (Collider)touching.GetComponent(typeof(Collider)) : null;
+		return collider && collider.enabled ? collider : null;
 	}
 
 	static string Show(string name)

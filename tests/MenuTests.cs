@@ -23,6 +23,7 @@ public class MenuTests
 	[Fact]
 	public void MenuTextsAreJapaneseUnderJapaneseLanguage()
 	{
+		var language = Environment.GetEnvironmentVariable("LANG");
 		Environment.SetEnvironmentVariable("LANG", "ja_JP.UTF-8");
 		try
 		{
@@ -34,7 +35,7 @@ public class MenuTests
 		}
 		finally
 		{
-			Environment.SetEnvironmentVariable("LANG", null);
+			Environment.SetEnvironmentVariable("LANG", language);
 		}
 	}
 
