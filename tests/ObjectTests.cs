@@ -34,6 +34,7 @@ public class ObjectTests
 		Assert.NotNull(barrel.transform.FindChild("object"));
 		Run("hit Hand Barrel(Clone)", "wait 0.1");
 		Assert.Equal(1, Life);
+		Assert.Equal("Barrel", Get<AudioSource>("Hand").clip.name);
 		Assert.Null(barrel.transform.FindChild("object"));
 		var piece = Find("Fragments(Clone)").transform.FindChild("fragments").FindChild("Piece1");
 		Run("wait 1.2");

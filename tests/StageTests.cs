@@ -46,9 +46,10 @@ public class StageTests
 		Find("Saw").transform.localPosition = new Vector3(0, 0.58f, 0);
 		Run("hit Hand Saw", "wait 1.2");
 		Assert.Equal(1, Life);
+		Assert.Null(Get<AudioSource>("Hand").clip);
 		Run("send Menu GotoStage10", "wait 7.5", "hit Hand Spinning(Clone)", "wait 0.5");
 		Assert.Equal(1, Life);
-		Assert.NotEqual("", Run("tap 400", "wait 0.1", "show Hand"));
+		Assert.Equal("Damage", Get<AudioSource>("Hand").clip.name);
 	}
 
 	[Fact]
@@ -71,7 +72,9 @@ public class StageTests
 	public void ChestPaysACoinWhenOpenAndCostsLifeWhenShut()
 	{
 		Start("StageClear2 int 1");
-		Run("send Menu GotoStage3", "wait 0.5", "tap 400");
+		Run("send Menu GotoStage3", "wait 0.5");
+		Assert.Equal(-1, Get<HingeJoint>("ChestTop").axis.x);
+		Run("tap 400");
 		Find("ChestTop").transform.localRotation = Quaternion.Euler(-90, 0, 0);
 		Run("wait 2");
 		Assert.Equal(1, Life);
