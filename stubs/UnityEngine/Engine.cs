@@ -112,10 +112,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a message to every script, as the engine does on quitting.</summary>
-		public static void Broadcast(string methodName, object value = null)
+		public static void Broadcast(string methodName)
 		{
 			foreach (var script in scripts.ToList())
-				Call(script, methodName, value);
+				Call(script, methodName);
 		}
 
 		internal static void Call(MonoBehaviour script, string methodName, object value = null)

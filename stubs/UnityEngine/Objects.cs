@@ -33,8 +33,6 @@ namespace UnityEngine
 
 		static GameObject Owner(Object o) => o as GameObject ?? ((Component)o).gameObject;
 
-		public static Object Instantiate(Object original) => Instantiate(original, Owner(original).transform.position, Owner(original).transform.rotation);
-
 		/// <summary>A root copy of original's object with its children, components and fields.</summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{

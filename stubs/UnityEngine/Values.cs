@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 
-		public Vector3(float x, float y, float z = 0)
+		public Vector3(float x, float y, float z)
 		{
 			this.x = x;
 			this.y = y;
@@ -78,14 +78,13 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		public float r, g, b;
 
 		public Color(float r, float g, float b)
 		{
 			this.r = r;
 			this.g = g;
 			this.b = b;
-			a = 1;
 		}
 	}
 
