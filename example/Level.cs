@@ -1,6 +1,5 @@
 // Level 0, as the engine would load it from the game's scene: a real object for every public field
 // of the scripts, with blank placeholders for art and sound.
-using System;
 using System.Linq;
 using UnityEngine;
 
