@@ -45,8 +45,9 @@ public static class Game
 				Input.keys.Clear();
 				break;
 			case "send":
-				if (Engine.IsActive(Engine.Find(words[1])))
-					Engine.Find(words[1]).SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
+				var receiver = Engine.Find(words[1]);
+				if (Engine.IsActive(receiver))
+					receiver.SendMessage(words[2], words.Length > 3 ? Argument(words[3]) : null);
 				break;
 			case "hit":
 				var colliders = new[] { Touching(words[1]), Touching(words[2]) };

@@ -11,6 +11,7 @@ public class iTween : MonoBehaviour
 
 	Kind kind;
 	Hashtable args;
+	string loop;
 	float time, delay, elapsed;
 	bool paused, stopped, begun;
 	Vector3 from, to;
@@ -39,6 +40,7 @@ public class iTween : MonoBehaviour
 		tween.args = args;
 		tween.time = Number("time", args, 1);
 		tween.delay = Number("delay", args, 0);
+		tween.loop = (args["looptype"] as string)?.ToLowerInvariant();
 	}
 
 	static float Number(string key, Hashtable args, float otherwise) => args.ContainsKey(key) ? Convert.ToSingle(args[key]) : otherwise;
@@ -68,7 +70,6 @@ public class iTween : MonoBehaviour
 
 	Vector3 Axes(Vector3 v) => new Vector3(Number("x", args, v.x), Number("y", args, v.y), Number("z", args, v.z));
 
-	bool Is(string key, string value) => string.Equals(args[key] as string, value, StringComparison.OrdinalIgnoreCase);
 	bool local => args["islocal"] is bool islocal && islocal;
 
 	Vector3 Value
@@ -106,9 +107,9 @@ public class iTween : MonoBehaviour
 		}
 		elapsed += Time.deltaTime;
 		float cycles = elapsed / time + 0.0001f, part = Math.Min(cycles, 1);
-		bool ends = !Is("looptype", "loop") && !Is("looptype", "pingpong");
+		bool ends = loop != "loop" && loop != "pingpong";
 		if (!ends)
-			part = Is("looptype", "pingpong") && (int)cycles % 2 == 1 ? 1 - cycles % 1 : cycles % 1;
+			part = loop == "pingpong" && (int)cycles % 2 == 1 ? 1 - cycles % 1 : cycles % 1;
 		if (kind == Kind.Shake)
 			Value = part >= 1 ? from : from + new Vector3(UnityEngine.Random.Range(-to.x, to.x), UnityEngine.Random.Range(-to.y, to.y), UnityEngine.Random.Range(-to.z, to.z));
 		else
