@@ -82,7 +82,7 @@ public class BreakableObject : MonoBehaviour
 				Destroy(ps.gameObject, 2f);
 			}
 			fragmentd = Instantiate(fragments, transform.position, transform.rotation) as Transform;
-			Destroy(fragmentd.gameObject, 2f);
+			Destroy(fragmentd.gameObject, waitForDestroy > 2 ? waitForDestroy : 2f);
 			// Fragments take the object's scale so they match its size.
 			fragmentd.localScale = transform.localScale;
 			Transform frags = fragmentd.FindChild("fragments");

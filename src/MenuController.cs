@@ -31,6 +31,7 @@ public class MenuController : MonoBehaviour
     public GameObject collectionPanelObj;
     public UILabel collectionCloseLabel;
     private bool isCollection = false;
+    private int reloadBeforePause;
     public GameObject bg;
 
     [System.NonSerialized]
@@ -305,7 +306,7 @@ public class MenuController : MonoBehaviour
 
     /// <summary>
     /// Quitting or pausing resets reload to 0 and saves it, so the next launch opens on the main
-    /// menu.
+    /// menu; resuming puts back the value that pausing found.
     /// </summary>
     public virtual void OnApplicationQuit()
     {
@@ -316,7 +317,9 @@ public class MenuController : MonoBehaviour
 
     public virtual void OnApplicationPause(bool pauseStatus)
     {
-        PlayerPrefs.SetInt("reload", 0);
+        if (pauseStatus)
+            reloadBeforePause = PlayerPrefs.GetInt("reload", 0);
+        PlayerPrefs.SetInt("reload", pauseStatus ? 0 : reloadBeforePause);
         PlayerPrefs.Save();
 
     }

@@ -106,6 +106,9 @@ public class MenuTests
 		Start("StageClear1 int 1");
 		Run("send Menu GotoStage1", "wait 0.5", "send Menu OnApplicationPause true");
 		Assert.Contains("reload int 0", Saved);
+		var resumed = Run("send Menu OnApplicationPause false", "key escape", "wait 0.5");
+		Assert.DoesNotContain("showBackKeyAd", resumed);
+		Assert.Contains("DestroyScriptableTimelinePlayer", resumed);
 		Run("send Menu GotoStage2", "wait 0.5", "quit");
 		Assert.Contains("reload int 0", Saved);
 		Assert.Contains("Stage int 2", Saved);

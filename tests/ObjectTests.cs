@@ -44,8 +44,14 @@ public class ObjectTests
 		Assert.Null(piece.GetComponent(typeof(Rigidbody)));
 		Run("wait 0.5");
 		Assert.True(barrel == null && piece == null);
-		Run("send Menu GotoStage8", "wait 5.5", "bump Barrel(Clone) 6", "wait 0.1");
-		Assert.Null(Find("Barrel(Clone)").transform.FindChild("object"));
+		Run("send Menu GotoStage8", "wait 5.5");
+		barrel = Find("Barrel(Clone)");
+		Get<BreakableObject>("Barrel(Clone)").waitForDestroy = 3;
+		Run("bump Barrel(Clone) 6", "wait 2.5");
+		Assert.Null(barrel.transform.FindChild("object"));
+		Assert.NotNull(Find("Fragments(Clone)"));
+		Run("wait 0.6");
+		Assert.True(barrel == null && Find("Fragments(Clone)") == null);
 	}
 
 	[Fact]
