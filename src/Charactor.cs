@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Charactor : MonoBehaviour
@@ -149,14 +147,14 @@ public class Charactor : MonoBehaviour
 			nextStageButtonLabel.text = "次のステージ";
 			retryButtonLabel.text = "リトライ";
 			gameOverMenuButtonLabel.text = "メニュー";
-			stageLabel.text = RuntimeServices.op_Addition("ステージ : ", stage);
+			stageLabel.text = "ステージ : " + stage;
 			collectionLabel.text = "コレクション";
 			UILabel recommendButtonLabel = (UILabel)recommendButton.transform.FindChild("Label").GetComponent("UILabel");
 			recommendButtonLabel.text = "おすすめアプリ";
 		}
 		else
 		{
-			stageLabel.text = RuntimeServices.op_Addition("Stage : ", stage);
+			stageLabel.text = "Stage : " + stage;
 		}
 		clearCount = 12f;
 		chestTopRigidbody = (Rigidbody)chestTopObj.GetComponent("Rigidbody");
@@ -616,7 +614,7 @@ public class Charactor : MonoBehaviour
 				// the 12th coin, the pickup is hidden.
 				if (!(getCount >= 12f))
 				{
-					coin.renderer.material.mainTexture = (Texture)Resources.Load(RuntimeServices.op_Addition("Coin", getCount + 1f));
+					coin.renderer.material.mainTexture = (Texture)Resources.Load("Coin" + (getCount + 1f));
 				}
 				else
 				{
@@ -628,7 +626,7 @@ public class Charactor : MonoBehaviour
 				// safe grab is needed.
 				if (getCount == clearCount)
 				{
-					if (PlayerPrefs.GetInt(RuntimeServices.op_Addition("Item", stage), 0) > 0)
+					if (PlayerPrefs.GetInt("Item" + stage, 0) > 0)
 					{
 						state = false;
 						gameObject.collider.enabled = false;
@@ -680,21 +678,21 @@ public class Charactor : MonoBehaviour
 	public virtual IEnumerator StageClear()
 	{
 		BGM.audioPause(true);
-		if (PlayerPrefs.GetInt(RuntimeServices.op_Addition("StageClear", stage), 0) > 0)
+		if (PlayerPrefs.GetInt("StageClear" + stage, 0) > 0)
 		{
 			isCleared = true;
 		}
 		else
 		{
-			PlayerPrefs.SetInt(RuntimeServices.op_Addition("StageClear", stage), 1);
+			PlayerPrefs.SetInt("StageClear" + stage, 1);
 		}
 		if (Application.systemLanguage.ToString() == "Japanese")
 		{
-			clearLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("ステージ ", stage), " クリア!");
+			clearLabel.text = "ステージ " + stage + " クリア!";
 		}
 		else
 		{
-			clearLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Stage ", stage), " Clear!");
+			clearLabel.text = "Stage " + stage + " Clear!";
 		}
 		while (audio.isPlaying)
 		{
@@ -703,38 +701,38 @@ public class Charactor : MonoBehaviour
 		// The time is rounded to hundredths, for example 12.3456 becomes 12.35, so the saved best
 		// matches the shown value.
 		gameTimer = Mathf.Round(gameTimer * 100f) / 100f;
-		object highscoreText = null;
-		float highscore = PlayerPrefs.GetFloat(RuntimeServices.op_Addition("TimeStage", stage), 0f);
+		string highscoreText;
+		float highscore = PlayerPrefs.GetFloat("TimeStage" + stage, 0f);
 		if (Application.systemLanguage.ToString() == "Japanese")
 		{
 			// A stored best of 0 means no best time yet, so the current time is always saved.
 			// Otherwise the best is replaced only when the new time is strictly faster.
 			if (highscore != 0f && !(highscore >= gameTimer))
 			{
-				highscoreText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("ハイスコア\n", highscore), "秒");
+				highscoreText = "ハイスコア\n" + highscore + "秒";
 			}
 			else
 			{
-				PlayerPrefs.SetFloat(RuntimeServices.op_Addition("TimeStage", stage), gameTimer);
-				highscoreText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("ハイスコア\n", gameTimer), "秒");
+				PlayerPrefs.SetFloat("TimeStage" + stage, gameTimer);
+				highscoreText = "ハイスコア\n" + gameTimer + "秒";
 			}
-			scoreLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("クリア時間\n\n", gameTimer), "秒\n\n\n"), highscoreText);
+			scoreLabel.text = "クリア時間\n\n" + gameTimer + "秒\n\n\n" + highscoreText;
 		}
 		else
 		{
 			if (highscore != 0f && !(highscore >= gameTimer))
 			{
-				highscoreText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Highscore", highscore), "sec");
+				highscoreText = "Highscore" + highscore + "sec";
 			}
 			else
 			{
-				PlayerPrefs.SetFloat(RuntimeServices.op_Addition("TimeStage", stage), gameTimer);
-				highscoreText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Highscore", gameTimer), "sec");
+				PlayerPrefs.SetFloat("TimeStage" + stage, gameTimer);
+				highscoreText = "Highscore" + gameTimer + "sec";
 			}
-			scoreLabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Clear time\n\n", gameTimer), "sec\n\n\n"), highscoreText);
+			scoreLabel.text = "Clear time\n\n" + gameTimer + "sec\n\n\n" + highscoreText;
 		}
 		Ranking.SendScore(stage, gameTimer);
-		if (PlayerPrefs.GetInt(RuntimeServices.op_Addition("Item", stage), 0) == 0)
+		if (PlayerPrefs.GetInt("Item" + stage, 0) == 0)
 		{
 			flarePanelObj.SetActive(true);
 			audio.clip = itemAudio;
@@ -773,9 +771,9 @@ public class Charactor : MonoBehaviour
 		int life = (int)(slider.sliderValue * 10f);
 		if (roll < life)
 		{
-			PlayerPrefs.SetInt(RuntimeServices.op_Addition("Item", stage), 1);
+			PlayerPrefs.SetInt("Item" + stage, 1);
 			audio.clip = itemEpicAudio;
-			itemSprite.spriteName = RuntimeServices.op_Addition("item", stage);
+			itemSprite.spriteName = "item" + stage;
 			clearParticle.SetActive(true);
 		}
 		else

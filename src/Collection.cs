@@ -10,12 +10,12 @@ public class Collection : UnityEngine.MonoBehaviour
 	public virtual void  Start ()
 	{
 		items = new UISprite[16];
-		for (var p = 0; p < UnityScript.Lang.Extensions.get_length((System.Array)(items)); p++)
+		for (var p = 0; p < items.Length; p++)
 		{
 			// Children must be named "Sprite (item1)" to "Sprite (item16)".
-			items[p] = ((UISprite)(this.transform.FindChild(("Sprite (item" + (p + 1)) + ")").gameObject.GetComponent("UISprite")));
+			items[p] = (UISprite)transform.FindChild("Sprite (item" + (p + 1) + ")").gameObject.GetComponent("UISprite");
 			// A missing "ItemN" key counts as zero, so that icon starts dark.
-			if (UnityEngine.PlayerPrefs.GetInt(("Item" + (p + 1)), 0) > 0)
+			if (UnityEngine.PlayerPrefs.GetInt("Item" + (p + 1), 0) > 0)
 			{
 				items[p].color = new UnityEngine.Color(255, 255, 255);
 			}
