@@ -48,7 +48,7 @@ public class Charactor : MonoBehaviour
 	public GameObject gameOverPanel;
 	public GameObject gameOverMenuButton;
 	public GameObject gameOverRetryButton;
-	private bool isSafe;
+	private bool isSafe = true;
 	public GameObject[] spikes;
 	public GameObject chestTopObj;
 	public GameObject chestBottomObj;
@@ -89,11 +89,6 @@ public class Charactor : MonoBehaviour
 	public Texture goldRims;
 	public GameObject recommendButton;
 	private bool isCleared;
-
-	public Charactor()
-	{
-		isSafe = true;
-	}
 
 	public virtual IEnumerator Start()
 	{
@@ -173,22 +168,21 @@ public class Charactor : MonoBehaviour
 		spikePosition = spikes[3].transform.position;
 		spikePosition.x = 0.4f;
 		spikes[3].transform.position = spikePosition;
-		int p = stage;
-		if (p == 1)
+		if (stage == 1)
 		{
 		}
-		else if (p == 3)
+		else if (stage == 3)
 		{
 			isChest = true;
 		}
-		else if (p == 4)
+		else if (stage == 4)
 		{
 			spikes[0].SetActive(true);
 			spikes[1].SetActive(true);
 			iTween.MoveTo(spikes[0], iTween.Hash("x", 0.4f, "time", 2.4f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[1], iTween.Hash("x", -0.4f, "time", 2.2f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 5)
+		else if (stage == 5)
 		{
 			isChest = true;
 			spikes[0].SetActive(true);
@@ -196,7 +190,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[0], iTween.Hash("x", 0.4f, "time", 2.4f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[1], iTween.Hash("x", -0.4f, "time", 2.2f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 6)
+		else if (stage == 6)
 		{
 			spikes[0].SetActive(true);
 			spikes[1].SetActive(true);
@@ -207,7 +201,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.5f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 7)
+		else if (stage == 7)
 		{
 			isChest = true;
 			spikes[0].SetActive(true);
@@ -219,7 +213,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.7f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 8)
+		else if (stage == 8)
 		{
 			isBarrelStage = true;
 			goBarrel = true;
@@ -233,7 +227,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.7f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 9)
+		else if (stage == 9)
 		{
 			isChest = true;
 			isBarrelStage = true;
@@ -248,7 +242,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.7f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 10)
+		else if (stage == 10)
 		{
 			isBarrelStage = true;
 			goBarrel = true;
@@ -265,7 +259,7 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.7f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 11)
+		else if (stage == 11)
 		{
 			isChest = true;
 			isBarrelStage = true;
@@ -283,25 +277,25 @@ public class Charactor : MonoBehaviour
 			iTween.MoveTo(spikes[2], iTween.Hash("x", 0.4f, "time", 2.3f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 			iTween.MoveTo(spikes[3], iTween.Hash("x", -0.4f, "time", 2.7f, "islocal", true, "loopType", "pingPong", "easetype", "linear"));
 		}
-		else if (p == 12)
+		else if (stage == 12)
 		{
 			isSawStage = true;
 			Vector3 sawPosition = saw.transform.localPosition;
 			sawPosition.y = 0.58f;
 			saw.transform.localPosition = sawPosition;
 		}
-		else if (p == 13)
+		else if (stage == 13)
 		{
 			isSawStage = true;
 			isSaw2 = true;
 		}
-		else if (p == 14)
+		else if (stage == 14)
 		{
 			isChest = true;
 			isSawStage = true;
 			isSaw2 = true;
 		}
-		else if (p == 15)
+		else if (stage == 15)
 		{
 			isBarrelStage = true;
 			goBarrel = true;
@@ -312,7 +306,7 @@ public class Charactor : MonoBehaviour
 			isSawStage = true;
 			isSaw2 = true;
 		}
-		else if (p == 16)
+		else if (stage == 16)
 		{
 			chestTopObj.renderer.materials[0].mainTexture = goldPlate;
 			chestTopObj.renderer.materials[1].mainTexture = goldRims;
@@ -400,7 +394,7 @@ public class Charactor : MonoBehaviour
 			// The lid swings by flipping the hinge axis each time the rotation passes a limit
 			// (below -0.122 or above 0.3). The body is made kinematic while the axis changes and
 			// then released, so the new axis starts from rest.
-			if (!(chestTopObj.transform.rotation.x >= -0.122f))
+			if (chestTopObj.transform.rotation.x < -0.122f)
 			{
 				chestTopRigidbody.isKinematic = true;
 				Vector3 axis = chestTopHingeJoint.axis;
@@ -408,7 +402,7 @@ public class Charactor : MonoBehaviour
 				chestTopHingeJoint.axis = axis;
 				chestTopRigidbody.isKinematic = false;
 			}
-			else if (!(chestTopObj.transform.rotation.x <= 0.3f))
+			else if (chestTopObj.transform.rotation.x > 0.3f)
 			{
 				chestTopRigidbody.isKinematic = true;
 				Vector3 axis = chestTopHingeJoint.axis;
@@ -419,7 +413,7 @@ public class Charactor : MonoBehaviour
 		}
 		// While damaged, the hand is held un-released until the knock-back tween brings it down to
 		// -0.32; after that, Update does nothing until DamageDone clears damageFlag.
-		if (damageFlag && !(gameObject.transform.localPosition.y <= -0.32f))
+		if (damageFlag && gameObject.transform.localPosition.y > -0.32f)
 		{
 			handRelease = false;
 		}
@@ -434,7 +428,7 @@ public class Charactor : MonoBehaviour
 				// Spawns alternate randomly between x = ±0.45; Random.Range(1, 3) with ints
 				// returns 1 or 2. The next delay is drawn from [max-1, max); with a max of 8 that
 				// gives 7 to 8 seconds.
-				if (!(barrelTimer > 0f))
+				if (barrelTimer <= 0f)
 				{
 					int side = UnityEngine.Random.Range(1, 3);
 					float barrelX;
@@ -458,7 +452,7 @@ public class Charactor : MonoBehaviour
 			}
 			if (isSpinningStage && goSpinning)
 			{
-				if (!(spinningTimer > 0f))
+				if (spinningTimer <= 0f)
 				{
 					int side = UnityEngine.Random.Range(1, 3);
 					float spinningX;
@@ -481,7 +475,7 @@ public class Charactor : MonoBehaviour
 			}
 			// A grab fires only on a touch released between y 100 and 800 screen pixels, and only
 			// when no grab is in progress; everything that moves is frozen for the whole reach.
-			if (!handRelease && Input.GetMouseButtonUp(0) && Input.touchCount > 0 && !(Input.GetTouch(0).position.y >= 800f) && !(Input.GetTouch(0).position.y <= 100f))
+			if (!handRelease && Input.GetMouseButtonUp(0) && Input.touchCount > 0 && Input.GetTouch(0).position.y < 800f && Input.GetTouch(0).position.y > 100f)
 			{
 				isSafe = true;
 				handRelease = true;
@@ -519,13 +513,13 @@ public class Charactor : MonoBehaviour
 				// The hand sits at full reach for just over 0.4 s before the pull back starts;
 				// doneFlag keeps this branch from starting a second pull while the first tween
 				// runs.
-				if (!(timer <= 0.4f))
+				if (timer > 0.4f)
 				{
 					doneFlag = true;
 					iTween.MoveTo(gameObject, iTween.Hash("y", -0.32f, "time", 1f, "islocal", true, "oncompletetarget", gameObject, "oncomplete", "HandDone"));
 					// Coins are paid when there is no chest, or when the chest lid has opened past
 					// -0.1 on its local x rotation; the orb is never in play on these paths.
-					if (isChest && (!(chestTopObj.transform.localRotation.x >= -0.1f) && !isFinal) || !isChest && !isFinal)
+					if (isChest && (chestTopObj.transform.localRotation.x < -0.1f && !isFinal) || !isChest && !isFinal)
 					{
 						audio.clip = coinAudio;
 						audio.Play();
@@ -544,7 +538,7 @@ public class Charactor : MonoBehaviour
 						audio.Play();
 						iTween.ShakePosition(Camera.mainCamera.gameObject, iTween.Hash("x", 0.01f, "y", 0.01f, "delay", 0.1f, "time", 0.3f, "oncompletetarget", gameObject, "oncomplete", "DamageDone"));
 						slider.sliderValue -= 0.1f;
-						if (!(slider.sliderValue > 0f))
+						if (slider.sliderValue <= 0f)
 						{
 							BGM.audioPause(true);
 							state = false;
@@ -612,7 +606,7 @@ public class Charactor : MonoBehaviour
 				getCount += 1f;
 				// Coin textures are named "Coin2" up to "Coin12" for the next coin to show. After
 				// the 12th coin, the pickup is hidden.
-				if (!(getCount >= 12f))
+				if (getCount < 12f)
 				{
 					coin.renderer.material.mainTexture = (Texture)Resources.Load("Coin" + (getCount + 1f));
 				}
@@ -635,7 +629,7 @@ public class Charactor : MonoBehaviour
 						menuButton.SetActive(false);
 						nextStageButton.SetActive(false);
 						clearPanel.SetActive(true);
-						StartCoroutine_Auto(StageClear());
+						StartCoroutine(StageClear());
 					}
 					else
 					{
@@ -656,7 +650,7 @@ public class Charactor : MonoBehaviour
 			menuButton.SetActive(false);
 			nextStageButton.SetActive(false);
 			clearPanel.SetActive(true);
-			StartCoroutine_Auto(StageClear());
+			StartCoroutine(StageClear());
 		}
 		else
 		{
@@ -707,7 +701,7 @@ public class Charactor : MonoBehaviour
 		{
 			// A stored best of 0 means no best time yet, so the current time is always saved.
 			// Otherwise the best is replaced only when the new time is strictly faster.
-			if (highscore != 0f && !(highscore >= gameTimer))
+			if (highscore != 0f && highscore < gameTimer)
 			{
 				highscoreText = "ハイスコア\n" + highscore + "秒";
 			}
@@ -720,7 +714,7 @@ public class Charactor : MonoBehaviour
 		}
 		else
 		{
-			if (highscore != 0f && !(highscore >= gameTimer))
+			if (highscore != 0f && highscore < gameTimer)
 			{
 				highscoreText = "Highscore" + highscore + "sec";
 			}
@@ -841,7 +835,7 @@ public class Charactor : MonoBehaviour
 			{
 				// A saw counts only when its local x lies outside -0.07 to 0.048; contact inside
 				// that band is ignored.
-				if (coll.tag == "Saw" && !(coll.transform.localPosition.x < -0.07f) && !(coll.transform.localPosition.x > 0.048f))
+				if (coll.tag == "Saw" && coll.transform.localPosition.x >= -0.07f && coll.transform.localPosition.x <= 0.048f)
 				{
 					return;
 				}
@@ -894,7 +888,7 @@ public class Charactor : MonoBehaviour
 					damage = 0.5f;
 				}
 				slider.sliderValue -= damage;
-				if (!(slider.sliderValue > 0f))
+				if (slider.sliderValue <= 0f)
 				{
 					if (Application.systemLanguage.ToString() == "Japanese")
 					{

@@ -143,7 +143,6 @@ namespace UnityEngine
 		internal bool awoke, started;
 
 		public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StartCoroutine_Auto(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 	}
 
 	public enum Space { World, Self }
