@@ -37,8 +37,4 @@ public class Collection : UnityEngine.MonoBehaviour
 	public virtual void  Update ()
 	{
 	}
-	
-	public virtual void  Main ()
-	{
-	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class ScreenScaler : MonoBehaviour
 {
     public Transform[] scaleObj;
-    private float width;
+    private float scale;
     private float defaultW;
     private float defaultH;
 
@@ -15,12 +15,12 @@ public class ScreenScaler : MonoBehaviour
         // screens keep original size.
         defaultW = 800;
         float screenW = UnityEngine.Screen.width;
-        if (screenW > 800)
-            width = 1;
+        if (screenW > defaultW)
+            scale = 1;
         else
-            width = screenW / defaultW;
+            scale = screenW / defaultW;
 
         for (int i = 0; i < scaleObj.Length; i++)
-            scaleObj[i].localScale = new Vector3(scaleObj[i].localScale.x * width, scaleObj[i].localScale.y * width, scaleObj[i].localScale.z);
+            scaleObj[i].localScale = new Vector3(scaleObj[i].localScale.x * scale, scaleObj[i].localScale.y * scale, scaleObj[i].localScale.z);
     }
 }

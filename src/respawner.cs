@@ -19,8 +19,7 @@ public class respawner : MonoBehaviour
 	{
 		if(target == null)
 		{
-			Vector3 pos = posBuffer;
-			if(replace != null) target = Instantiate(replace, pos, rotBuffer) as Transform;
+			if(replace != null) target = Instantiate(replace, posBuffer, rotBuffer) as Transform;
 		}
 }
 }
